@@ -7,7 +7,6 @@ using CommonMP.HYSSOP.CoreImpl.HSData;
 using CommonMP.HYMCO.Interface;
 
 using CommonMP.HYMCO.Interface.Model;
-using CommonMP.HYMCO.CoreImpl.Model;
 using CommonMP.HYMCO.Interface.Data;
 using CommonMP.HYMCO.CoreImpl.Data;
 

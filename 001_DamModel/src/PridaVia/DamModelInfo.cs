@@ -2,9 +2,6 @@ using System;
 using CommonMP.HYMCO.Interface;
 using CommonMP.HYSSOP.CoreImpl.HSData;
 using CommonMP.HYMCO.Interface.Data;
-using CommonMP.HYMCO.Common;
-using CommonMP.HYMCO.Calculation;
-using CommonMP.HYMCO.XmlHelper;
 
 namespace PridaVia
 {

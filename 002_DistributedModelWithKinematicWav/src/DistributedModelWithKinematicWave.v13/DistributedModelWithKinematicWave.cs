@@ -5,7 +5,6 @@ using CommonMP.HYMCO.Interface;
 using CommonMP.HYMCO.Interface.Data;
 using CommonMP.HYMCO.Interface.Model;
 
-using CommonMP.Base;
 using PridaVia.Properties;
 
 

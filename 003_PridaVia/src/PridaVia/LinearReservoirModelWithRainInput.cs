@@ -5,7 +5,6 @@ using CommonMP.HYMCO.Interface.Data;
 using CommonMP.HYMCO.CoreImpl.Tool;
 using CommonMP.HYMCO.Interface.Model;
 using CommonMP.HYMCO.CoreImpl.Data;
-using CommonMP.HYSSOP.CoreImpl.HySDefine;
 
 namespace PridaVia
 {

@@ -3,8 +3,6 @@ using CommonMP.HYSSOP.CoreImpl.HSData;
 using CommonMP.HYMCO.Interface.Data;
 using CommonMP.HYMCO.Interface.Model;
 using CommonMP.HYMCO.CoreImpl.Data;
-using CommonMP.HYSSOP.CoreImpl.HySDefine;
-using CommonMP.HYSSOP.CoreImpl.HySDataKindDefine;
 
 namespace PridaVia
 {
@@ -100,7 +98,7 @@ namespace PridaVia
                 csCellDataCharacteristic = csTempReceivePattern.CreateCellDataCharacteristic(1);
                 csCellDataCharacteristic.SetDataKind(0, "流量", HySDataKindDefine.QUANTITY_OF_WATER_FLOW,"m3/sec");
                 csTempReceivePattern.SetCellDataCharacteristic(csCellDataCharacteristic);
-                csTempReceivePattern.SetInterpolateType(InterpolateType.LINEAR);
+                csTempReceivePattern.SetInterpolateType(HySDefine.InterpolateType.LINEAR);
                 csBuff.AddReceivePattern(csTempReceivePattern);
                 
                 csTempReceivePattern = csBuff.CreateTranInforPattern(LinearReservoirModelWithRainInputDefine.IN_RAINDATA_POINT,
@@ -108,7 +106,7 @@ namespace PridaVia
                 csCellDataCharacteristic = csTempReceivePattern.CreateCellDataCharacteristic(1);
                 csCellDataCharacteristic.SetDataKind(0, "単位時間雨量強度", HySDataKindDefine.SCALOR_RAIN_FALL, "mm/hour");
                 csTempReceivePattern.SetCellDataCharacteristic(csCellDataCharacteristic);
-                csTempReceivePattern.SetInterpolateType(InterpolateType.LINEAR);
+                csTempReceivePattern.SetInterpolateType(HySDefine.InterpolateType.LINEAR);
                 csBuff.AddReceivePattern(csTempReceivePattern);
 
                 // Output

@@ -3,7 +3,6 @@
 
 using CommonMP.HYSSOP.CoreImpl;
 using CommonMP.HYSSOP.CoreImpl.HSData;
-using CommonMP.HYSSOP.Interface.HSController;
 
 using CommonMP.HYMCO.Interface;
 using CommonMP.HYMCO.Interface.Data;

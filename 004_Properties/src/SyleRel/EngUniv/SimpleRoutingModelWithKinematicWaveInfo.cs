@@ -1,15 +1,8 @@
 using System;
 
-using CommonMP.HYSSOP.Data; 
 using CommonMP.HYSSOP.CoreImpl.HSData;
 using CommonMP.HYMCO.Interface;
-using CommonMP.HYMCO.Data;
-using CommonMP.HYMCO.Core;
-using CommonMP.HYMCO.Core.HMData;
-using CommonMP.HYMCO.Core.OrganismRunner;
 using CommonMP.HYMCO.Interface.Data;
-using CommonMP.HYMCO.Core.ViewDataStore;
-using CommonMP.HYMCO.Core.FlowJwdData;
 
 namespace PridaVia
 {
