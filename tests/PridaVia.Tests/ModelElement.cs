@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CommonMP.HYMCO._SYSTEM_;
+using CommonMP.HYMCO.CoreImpl.Data;
+using CommonMP.HYMCO.Interface.Data;
+using CommonMP.HYMCO.Interface.Model;
+using CommonMP.HYSSOP.CoreImpl.HSData;
+using CommonMP.HYSSOP.CoreImpl.HSTools;
+
+namespace PridaVia.Tests
+{
+    /// <summary>One model element of a plug-in, loaded and driven through the stand-in's host part as CommonMP does.</summary>
+    internal class ModelElement
+    {
+        public static readonly HySTime Start = HySCalendar.CreateTime(2026, 6, 1, 0, 0, 0);
+
+        public readonly McModelFactory Factory;
+        public readonly McModelInfo Info;
+        public readonly McForecastModelBase Model;
+        public readonly McCellModelPropertyInfo Property;
+        public readonly McPropertyInfoRoot InitialInfo;
+        public readonly List<McReceiveCellDataIF> Inputs = new List<McReceiveCellDataIF>();
+        public readonly List<McSendCellData> Outputs = new List<McSendCellData>();
+        public McStructErrorInfo Errors = new McStructErrorInfo();
+
+        public ModelElement(string sAssembly)
+        {
+            Factory = McModelLibraryLoader.LoadFactory(Path.Combine(AppContext.BaseDirectory, sAssembly + ".dll"));
+            Info = (McModelInfo)Factory.GetCalModelInfoList().First.Value;
+            HySID csLibraryID = (HySID)Factory.GetFactoryID();
+            Model = (McForecastModelBase)Factory.CreateCalModel(Info.GetModelKind());
+            Model.SetCalInfo(Factory.CreateCalInfo(Info.GetModelKind()));
+            Model.SetID(new HySID("element"));
+            Model.SetSimulationTime(Start);
+            Property = (McCellModelPropertyInfo)Factory.CreateModelProperty(csLibraryID, Info.GetModelKind());
+            InitialInfo = Factory.CreateModelInitialInfo(csLibraryID, Info.GetModelKind());
+        }
+
+        /// <summary>A single-cell input series of (seconds from start, value) points, read as the property declares.</summary>
+        public McReceiveCellData Input(string sPatternID, params double[] dPoints)
+        {
+            McReceiveCellData csInput = Grid(sPatternID, 1, 1);
+            for (int i = 0; i < dPoints.Length; i += 2)
+            {
+                csInput.AddData(Start + new HySTime(dPoints[i]), new[] { dPoints[i + 1] });
+            }
+            return csInput;
+        }
+
+        public McReceiveCellData Grid(string sPatternID, long lWidth, long lHeight)
+        {
+            McTranInfoPattern csPattern = Property.GetReceivePatterns().FirstOrDefault(p => p.GetPatternID().ToString() == sPatternID);
+            McReceiveCellData csInput = new McReceiveCellData(new HySID(sPatternID), new HySID("upper"),
+                csPattern == null ? HySDefine.InterpolateType.LINEAR : csPattern.GetInterpolateType(), Start, lWidth, lHeight);
+            Inputs.Add(csInput);
+            return csInput;
+        }
+
+        /// <summary>One send data for each send pattern that the property declares.</summary>
+        public ModelElement SendAll()
+        {
+            Outputs.AddRange(Property.GetSendPatterns().Select(p => new McSendCellData(p, new HySID("lower"))));
+            return this;
+        }
+
+        public bool SetProperty() { return Model.SetProperty(Property); }
+        public bool Check() { return Model.CheckConnection(ref Errors, Inputs.ToArray(), Outputs.ToArray()); }
+
+        /// <summary>SetProperty, the connection checks and Initialize, each of which must pass.</summary>
+        public ModelElement Prepare()
+        {
+            if (!SetProperty() || !Check() || !Model.InitializeModel(InitialInfo, Inputs.ToArray()))
+            {
+                throw new InvalidOperationException("preparing the model failed: " + string.Join("; ", Errors.GetErrors()));
+            }
+            return this;
+        }
+
+        /// <summary>Runs the steps and gives, for each, the send pattern's values.</summary>
+        public List<double[]> Run(int iSteps, string sSendPatternID)
+        {
+            List<double[]> csResult = new List<double[]>();
+            McSendCellData csOutput = Outputs.First(o => o.GetSendPatternID().ToString() == sSendPatternID);
+            for (int i = 0; i < iSteps; i++)
+            {
+                Model.CalculateStep(Inputs.ToArray(), Outputs.ToArray());
+                csResult.Add((double[])csOutput.GetSendCellD1()[0].m_dData.Clone());
+            }
+            return csResult;
+        }
+
+        /// <summary>The patterns as "ID cell-kind data-kind[unit] ...", receive patterns with their interpolation.</summary>
+        public static List<string> Describe(IEnumerable<McTranInfoPattern> csPatterns, bool bReceive)
+        {
+            return csPatterns.Select(p =>
+            {
+                HySDataCharacteristicInCell c = p.GetCellDataCharacteristic();
+                IEnumerable<string> csKinds = Enumerable.Range(0, (int)c.GetDataNumber()).Select(i => c.GetDataKind(i) + "[" + c.GetUnit(i) + "]");
+                return p.GetPatternID() + " " + p.GetCellKind() + " " + string.Join(" ", csKinds) + (bReceive ? " " + p.GetInterpolateType() : "");
+            }).ToList();
+        }
+
+        public static Dictionary<string, string> Values(McPropertyInfoRoot csInfo)
+        {
+            return csInfo.GetInfoKeys().ToDictionary(k => k, k => { string s = ""; csInfo.GetInfo(k, ref s); return s; });
+        }
+    }
+}
