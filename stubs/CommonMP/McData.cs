@@ -229,7 +229,7 @@ namespace CommonMP.HYMCO.CoreImpl.Tool
         /// <summary>Writes one debug line to standard error.</summary>
         public static void DebugOut(HySTime csTime, HySID csID, string sClass, string sMethod, string sMessage)
         {
-            Console.Error.WriteLine(csTime.GetTime() + " " + csID + " " + sClass + "." + sMethod + ": " + sMessage);
+            Console.Error.WriteLine(DateTime.UnixEpoch.AddSeconds(csTime.GetTime()).ToString("yyyy-MM-dd HH:mm:ss") + " " + csID + " " + sClass + "." + sMethod + ": " + sMessage);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Xunit;
 using CommonMP.HYMCO._SYSTEM_;
 using CommonMP.HYMCO.CoreImpl.Data;
 using CommonMP.HYMCO.Interface.Data;
@@ -19,6 +20,7 @@ namespace PridaVia.Tests
         public readonly McModelFactory Factory;
         public readonly McModelInfo Info;
         public readonly McForecastModelBase Model;
+        public readonly McCalInfo CalInfo;
         public readonly McCellModelPropertyInfo Property;
         public readonly McPropertyInfoRoot InitialInfo;
         public readonly List<McReceiveCellDataIF> Inputs = new List<McReceiveCellDataIF>();
@@ -31,7 +33,8 @@ namespace PridaVia.Tests
             Info = (McModelInfo)Factory.GetCalModelInfoList().First.Value;
             HySID csLibraryID = (HySID)Factory.GetFactoryID();
             Model = (McForecastModelBase)Factory.CreateCalModel(Info.GetModelKind());
-            Model.SetCalInfo(Factory.CreateCalInfo(Info.GetModelKind()));
+            CalInfo = Factory.CreateCalInfo(Info.GetModelKind());
+            Model.SetCalInfo(CalInfo);
             Model.SetID(new HySID("element"));
             Model.SetSimulationTime(Start);
             Property = (McCellModelPropertyInfo)Factory.CreateModelProperty(csLibraryID, Info.GetModelKind());
@@ -67,6 +70,35 @@ namespace PridaVia.Tests
 
         public bool SetProperty() { return Model.SetProperty(Property); }
         public bool Check() { return Model.CheckConnection(ref Errors, Inputs.ToArray(), Outputs.ToArray()); }
+
+        /// <summary>SetProperty, then the connection checks with an input of each pattern, and the send data or none.</summary>
+        public bool Connect(bool bSend, params string[] sPatternIDs)
+        {
+            SetProperty();
+            foreach (string sPatternID in sPatternIDs) Input(sPatternID, 0, 1.0);
+            if (bSend) SendAll();
+            return Check();
+        }
+
+        /// <summary>The model's own patterns pass; no input, or a foreign pattern, is an error; no send port is a warning.</summary>
+        /// <returns>the element connected with its own patterns</returns>
+        public static ModelElement AssertConnectionCheck(Func<ModelElement> csNew, string sForeign, params string[] sOwn)
+        {
+            ModelElement csOwn = csNew();
+            Assert.True(csOwn.Connect(true, sOwn));
+            Assert.Empty(csOwn.Errors.GetErrors().Concat(csOwn.Errors.GetWarnings()));
+            ModelElement csNone = csNew();
+            Assert.False(csNone.Connect(true));
+            Assert.EndsWith("No receive data.", Assert.Single(csNone.Errors.GetErrors()));
+            ModelElement csForeign = csNew();
+            Assert.False(csForeign.Connect(true, sOwn.Append(sForeign).ToArray()));
+            Assert.Contains("Unexpected receive data type", Assert.Single(csForeign.Errors.GetErrors()));
+            ModelElement csNoSend = csNew();
+            Assert.True(csNoSend.Connect(false, sOwn));
+            Assert.Empty(csNoSend.Errors.GetErrors());
+            Assert.EndsWith("No send port.", Assert.Single(csNoSend.Errors.GetWarnings()));
+            return csOwn;
+        }
 
         /// <summary>SetProperty, the connection checks and Initialize, each of which must pass.</summary>
         public ModelElement Prepare()
