@@ -15,7 +15,9 @@ namespace PridaVia.Tests
     /// <summary>One model element of a plug-in, loaded and driven through the stand-in's host part as CommonMP does.</summary>
     internal class ModelElement
     {
-        public static readonly HySTime Start = HySCalendar.CreateTime(2026, 6, 1, 0, 0, 0);
+        public static readonly HySTime June1 = HySCalendar.CreateTime(2026, 6, 1, 0, 0, 0);
+
+        public readonly HySTime Start;
 
         public readonly McModelFactory Factory;
         public readonly McModelInfo Info;
@@ -27,8 +29,9 @@ namespace PridaVia.Tests
         public readonly List<McSendCellData> Outputs = new List<McSendCellData>();
         public McStructErrorInfo Errors = new McStructErrorInfo();
 
-        public ModelElement(string sAssembly)
+        public ModelElement(string sAssembly, HySTime csStart = null)
         {
+            Start = csStart ?? June1;
             Factory = McModelLibraryLoader.LoadFactory(Path.Combine(AppContext.BaseDirectory, sAssembly + ".dll"));
             Info = (McModelInfo)Factory.GetCalModelInfoList().First.Value;
             HySID csLibraryID = (HySID)Factory.GetFactoryID();
@@ -110,17 +113,38 @@ namespace PridaVia.Tests
             return this;
         }
 
-        /// <summary>Runs the steps and gives, for each, the send pattern's values.</summary>
-        public List<double[]> Run(int iSteps, string sSendPatternID)
+        /// <summary>Runs the steps and gives, for each, the values of all send data in turn.</summary>
+        public List<double[]> Run(int iSteps)
         {
             List<double[]> csResult = new List<double[]>();
-            McSendCellData csOutput = Outputs.First(o => o.GetSendPatternID().ToString() == sSendPatternID);
             for (int i = 0; i < iSteps; i++)
             {
                 Model.CalculateStep(Inputs.ToArray(), Outputs.ToArray());
-                csResult.Add((double[])csOutput.GetSendCellD1()[0].m_dData.Clone());
+                csResult.Add(Outputs.SelectMany(o => o.GetSendCellD1()[0].m_dData).ToArray());
             }
             return csResult;
+        }
+
+        /// <summary>The full path of a file in the repository.</summary>
+        public static string Sample(string sPath)
+        {
+            DirectoryInfo csDir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(csDir.FullName, "PridaVia.slnx"))) csDir = csDir.Parent;
+            return Path.Combine(csDir.FullName, sPath);
+        }
+
+        /// <summary>A copy of a sample file, with each (old, new) text pair replaced.</summary>
+        public static string Edited(string sPath, params string[] sReplace)
+        {
+            string sText = File.ReadAllText(Sample(sPath));
+            for (int i = 0; i < sReplace.Length; i += 2)
+            {
+                Assert.Contains(sReplace[i], sText);
+                sText = sText.Replace(sReplace[i], sReplace[i + 1]);
+            }
+            string sEdited = Path.GetTempFileName();
+            File.WriteAllText(sEdited, sText);
+            return sEdited;
         }
 
         /// <summary>The patterns as "ID cell-kind data-kind[unit] ...", receive patterns with their interpolation.</summary>

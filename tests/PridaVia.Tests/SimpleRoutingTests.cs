@@ -21,14 +21,14 @@ namespace PridaVia.Tests
         {
             ModelElement csTop = new ModelElement(ASSEMBLY);
             csTop.Input("TopIn", 0, 1.0, 60, 3.0);
-            double[] dTop = csTop.SendAll().Prepare().Run(200, "BottomOut").Select(d => d[0]).ToArray();
+            double[] dTop = csTop.SendAll().Prepare().Run(200).Select(d => d[0]).ToArray();
             Assert.Equal(1.0, dTop[0], 6);
             Assert.Equal(3.0, dTop.Last(), 6);
 
             ModelElement csLateral = new ModelElement(ASSEMBLY);
             csLateral.Input("TopIn", 0, 3.0);
             csLateral.Input("Lateral", 0, 0.0, 60, 0.5);
-            Assert.Equal(3.5, csLateral.SendAll().Prepare().Run(200, "BottomOut").Last()[0], 6);
+            Assert.Equal(3.5, csLateral.SendAll().Prepare().Run(200).Last()[0], 6);
         }
     }
 }

@@ -821,6 +821,7 @@ namespace PridaVia
                                 if (vals.Length != 1) return false;
                                 mInf.mWlevLimited[1] = Double.Parse(vals[0]);
                                 flag++;
+                                mInf.mLimitedNum = 2;
                                 mInf.mQmaxChangeRateNum = 0;
                                 break;
                             case 7:
