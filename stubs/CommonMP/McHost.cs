@@ -74,7 +74,7 @@ namespace CommonMP.HYMCO.CoreImpl.Data
             double dTime = m_csCurrentTime.GetTime();
             int iAfter = m_csTimes.FindIndex(dPoint => dPoint > dTime);
             HySCellData csCell = new HySCellData(1);
-            if (iAfter == 0 || iAfter < 0)
+            if (iAfter <= 0)
             {
                 csCell.m_dData[0] = m_csValues[iAfter == 0 ? 0 : m_csValues.Count - 1][lCell];
                 return csCell;

@@ -55,6 +55,7 @@ namespace PridaVia.Tests
             return csInput;
         }
 
+        /// <summary>An input series of a width x height grid, with no points yet.</summary>
         public McReceiveCellData Grid(string sPatternID, long lWidth, long lHeight)
         {
             McTranInfoPattern csPattern = Property.GetReceivePatterns().FirstOrDefault(p => p.GetPatternID().ToString() == sPatternID);
