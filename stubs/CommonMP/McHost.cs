@@ -2,6 +2,7 @@
 // not the real product.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using CommonMP.HYSSOP.CoreImpl.HSData;
 using CommonMP.HYMCO.Interface.Data;
@@ -35,12 +36,15 @@ namespace CommonMP.HYMCO.CoreImpl.Data
         private readonly List<double[]> m_csValues = new List<double[]>();
         private readonly HySTime m_csCurrentTime = new HySTime(0);
 
+        /// <param name="csProperty">the receiver's property: the series is read with the interpolation that it declares for
+        /// the pattern, linear for a pattern it doesn't declare</param>
         /// <param name="csStartTime">the simulation start, the current time until SetCurrentTime</param>
-        public McReceiveCellData(HySID csPatternID, HySID csUpperElementID, HySDefine.InterpolateType eInterpolateType, HySTime csStartTime, long lWidth, long lHeight)
+        public McReceiveCellData(McCellModelPropertyInfo csProperty, HySID csPatternID, HySID csUpperElementID, HySTime csStartTime, long lWidth, long lHeight)
         {
+            McTranInfoPattern csPattern = csProperty.GetReceivePatterns().FirstOrDefault(p => p.GetPatternID().Equals(csPatternID));
             m_csPatternID = csPatternID;
             m_csUpperElementID = csUpperElementID;
-            m_eInterpolateType = eInterpolateType;
+            m_eInterpolateType = csPattern == null ? HySDefine.InterpolateType.LINEAR : csPattern.GetInterpolateType();
             m_csCurrentTime.SetTime(csStartTime);
             m_lWidth = lWidth;
             m_lHeight = lHeight;

@@ -190,9 +190,7 @@ namespace CommonMPRunner
             McReceiveCellData csInput = csInputs.FirstOrDefault(d => d.GetReceivePatternID().ToString() == sItem[1]);
             if (csInput == null)
             {
-                McTranInfoPattern csPattern = csProperty.GetReceivePatterns().FirstOrDefault(p => p.GetPatternID().ToString() == sItem[1]);
-                csInput = new McReceiveCellData(new HySID(sItem[1]), new HySID("case input " + sItem[1]),
-                    csPattern == null ? HySDefine.InterpolateType.LINEAR : csPattern.GetInterpolateType(), csStart, lWidth, lHeight);
+                csInput = new McReceiveCellData(csProperty, new HySID(sItem[1]), new HySID("case input " + sItem[1]), csStart, lWidth, lHeight);
                 csInputs.Add(csInput);
             }
             csInput.AddData(csStart + new HySTime(double.Parse(sItem[2], CultureInfo.InvariantCulture)), dValues);

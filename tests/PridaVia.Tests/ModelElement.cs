@@ -58,9 +58,7 @@ namespace PridaVia.Tests
         /// <summary>An input series of a width x height grid, with no points yet.</summary>
         public McReceiveCellData Grid(string sPatternID, long lWidth, long lHeight)
         {
-            McTranInfoPattern csPattern = Property.GetReceivePatterns().FirstOrDefault(p => p.GetPatternID().ToString() == sPatternID);
-            McReceiveCellData csInput = new McReceiveCellData(new HySID(sPatternID), new HySID("upper"),
-                csPattern == null ? HySDefine.InterpolateType.LINEAR : csPattern.GetInterpolateType(), Start, lWidth, lHeight);
+            McReceiveCellData csInput = new McReceiveCellData(Property, new HySID(sPatternID), new HySID("upper"), Start, lWidth, lHeight);
             Inputs.Add(csInput);
             return csInput;
         }
