@@ -75,6 +75,13 @@ namespace PridaVia.Tests
         }
 
         [Fact]
+        public void RainFromTheFirstStepCountsAsPastRainOnce()
+        {
+            Assert.Equal(2, Operations(Run(1, 276.0, new double[] { 0, 20 }, new double[] { 0, 1 }))[0]);
+            Assert.Equal(10, Operations(Run(1, 276.0, new double[] { 0, 20 }, new double[] { 0, 30 }))[0]);
+        }
+
+        [Fact]
         public void PeakCutAndIrregularReleaseAboveItsLevel()
         {
             List<double[]> csPeakCut = Run(1, 285.0, new double[] { 0, 400 });

@@ -626,7 +626,7 @@ namespace PridaVia
                 sum += mInf.mPastRain[i] * (mInf.mPastTime[i - 1] - mInf.mPastTime[i]) ;
                 forcasttime += mInf.mPastTime[i - 1] - mInf.mPastTime[i];
             }
-            if (forcasttime == 0.0) return mInf.mRainNext * pastTime;
+            if (forcasttime == 0.0) return mInf.mRainNext * pastTime / 3600.0;
 
             return sum * pastTime / forcasttime/3600.0;
         }
