@@ -43,7 +43,8 @@ namespace CommonMP.HYSSOP.CoreImpl.HSTools
             return sRead.Length + 1;
         }
 
-        public void Close() { m_csReader.Dispose(); }
+        /// <summary>Closes the file; a file that isn't open stays as it is.</summary>
+        public void Close() { m_csReader?.Dispose(); }
     }
 
     public class HySCalendar

@@ -77,8 +77,9 @@ namespace PridaVia.Tests
         [Fact]
         public void RainFromTheFirstStepCountsAsPastRainOnce()
         {
-            Assert.Equal(2, Operations(Run(1, 276.0, new double[] { 0, 20 }, new double[] { 0, 1 }))[0]);
-            Assert.Equal(10, Operations(Run(1, 276.0, new double[] { 0, 20 }, new double[] { 0, 30 }))[0]);
+            // the alert rain is 20 mm over the past 3 hours: 6 mm/hour makes 18 mm, 7 mm/hour 21 mm
+            Assert.Equal(new[] { 2, 2 }, Operations(Run(2, 276.0, new double[] { 0, 20 }, new double[] { 0, 6 })));
+            Assert.Equal(new[] { 10, 10 }, Operations(Run(2, 276.0, new double[] { 0, 20 }, new double[] { 0, 7 })));
         }
 
         [Fact]

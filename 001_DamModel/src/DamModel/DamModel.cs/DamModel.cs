@@ -531,7 +531,7 @@ namespace PridaVia
                 }
             }
 
-            if (vol == 0.0)
+            if (aL >= mInf.mLevIndex[mInf.mIndexNum - 1])
             {
                 int n = (int)(mInf.mIndexNum - 1);
                 vol = mInf.mVolIndex[n] + (mInf.mVolIndex[n] - mInf.mVolIndex[n - 1]) *
@@ -565,7 +565,7 @@ namespace PridaVia
             }
 
 
-            if (lev == 0.0)
+            if (aV >= mInf.mVolIndex[mInf.mIndexNum - 1])
             {
                 int n = (int)(mInf.mIndexNum - 1);
                 lev = mInf.mLevIndex[n] + (mInf.mLevIndex[n] - mInf.mLevIndex[n - 1]) *
@@ -626,9 +626,9 @@ namespace PridaVia
                 sum += mInf.mPastRain[i] * (mInf.mPastTime[i - 1] - mInf.mPastTime[i]) ;
                 forcasttime += mInf.mPastTime[i - 1] - mInf.mPastTime[i];
             }
-            if (forcasttime == 0.0) return mInf.mRainNext * pastTime / 3600.0;
+            if (forcasttime == 0.0) return mInf.mRainNext * pastTime;
 
-            return sum * pastTime / forcasttime/3600.0;
+            return sum * pastTime / forcasttime;
         }
 
         /// <summary>
@@ -727,9 +727,9 @@ namespace PridaVia
                 int flag = 0;
 
                 string line = "";
+                CommonMP.HYSSOP.CoreImpl.HSTools.HySFile reader = new CommonMP.HYSSOP.CoreImpl.HSTools.HySFile(mInf.m_pmtfile);
                 try
                 {
-                    CommonMP.HYSSOP.CoreImpl.HSTools.HySFile reader = new CommonMP.HYSSOP.CoreImpl.HSTools.HySFile(mInf.m_pmtfile);
                     if (reader.Open(HyssopCore.HSTools.HySFile.OPEN_MODE.Read, HyssopCore.HSTools.HySFile.READ_WRITE_MODE.Text, HyssopCore.HSTools.HySFile.DIRECTORY_MODE.Absolute) < 0)
                     {
                         // File open error
@@ -899,7 +899,6 @@ namespace PridaVia
                                 break;
                         }
                     }
-                    reader.Close();
                 }
                 catch (System.Exception ex)
                 {
@@ -907,6 +906,10 @@ namespace PridaVia
                     HymcoCore.Tool.McLog.DebugOut(this.m_csSimTime, this.GetID(), this.GetType().ToString(), "SetProperty", "Message:" + ex.Message);
                     HymcoCore.Tool.McLog.DebugOut(this.m_csSimTime, this.GetID(), this.GetType().ToString(), "SetProperty", "StackTrace:" + ex.StackTrace);
                     return false;
+                }
+                finally
+                {
+                    reader.Close();
                 }
             }
 
