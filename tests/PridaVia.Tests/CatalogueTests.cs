@@ -46,7 +46,7 @@ namespace PridaVia.Tests
             Assert.Equal(new[] {
                 "RainData2D D2_CELL_SERIAL SCALOR_RAIN_FALL[mm/hour] SearchNearestValue",
                 "RainDataPoint SINGLE_CELL_SERIAL SCALOR_RAIN_FALL[mm/hour] SearchNearestValue",
-                "EvpData2D D2_CELL_SERIAL QUANTITY_OF_WATER_FLOW[mm/hour] SearchNearestValue",
+                "EvpData2D D2_CELL_SERIAL SCALOR_RAIN_FALL[mm/hour] SearchNearestValue",
                 "EvpDataPoint SINGLE_CELL_SERIAL SCALOR_RAIN_FALL[mm/hour] SearchNearestValue" },
                 ModelElement.Describe(csElement.Property.GetReceivePatterns(), true));
             Assert.Equal(new[] { "BottomOut SINGLE_CELL_SERIAL QUANTITY_OF_WATER_FLOW[m3/sec] ANY_VALUE[m2] WATER_VOLUME[m3] ANY_VALUE[m3]" },

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using CommonMP.HYMCO.CoreImpl.Data;
 using CommonMP.HYSSOP.CoreImpl.HSData;
 using Xunit;
@@ -92,6 +93,30 @@ namespace PridaVia.Tests
         }
 
         [Fact]
+        public void EvapotranspirationGrowsWithTheAverageDeficitUpToTheTransitionDeficit()
+        {
+            // a land edge's uniform discharge of 0.003 m3/sec holds about 0.6 of its transition deficit, 0.05 m3/sec more than it
+            double[] dEvp = new[] { "0.003", "0.05" }.Select(q =>
+            {
+                ModelElement csElement = Network(null, null, ModelElement.Edited(INITIAL,
+                    "1 0.0 0.02", "1 " + q + " " + q, "2 0.02 0.04", "2 " + q + " " + q, "3 0.0 0.02", "3 " + q + " " + q));
+                csElement.Input("EvpDataPoint", 0, 1.0);
+                return csElement.SendAll().Prepare().Run(1)[0][3];
+            }).ToArray();
+            Assert.True(dEvp[0] < dEvp[1]);
+        }
+
+        [Fact]
+        public async Task StorageOfAnEdgeEndsWithAZeroErrorTolerance()
+        {
+            ModelElement csElement = Network(null, ModelElement.Edited(DIR + "EdgePmtSample.dat", "0.000001", "0"));
+            csElement.Input("RainDataPoint", 0, 30.0);
+            Task<List<double[]>> csRun = Task.Run(() => csElement.SendAll().Prepare().Run(12));
+            Assert.Same(csRun, await Task.WhenAny(csRun, Task.Delay(TimeSpan.FromSeconds(30))));
+            Assert.All(await csRun, r => Assert.All(r, d => Assert.True(double.IsFinite(d))));
+        }
+
+        [Fact]
         public void V3FormatTakesItsOwnDistributionRateAndUpperArea()
         {
             string sV3 = ModelElement.Edited(EDGES, "edge connection V.2", "edge connection V.3",
@@ -112,12 +137,16 @@ namespace PridaVia.Tests
         {
             double[] dNodes = Enumerable.Range(0, 11).Select(i => 0.001 * i * i).ToArray();
             string sNodes = string.Join(" ", dNodes.Select(d => d.ToString(CultureInfo.InvariantCulture)));
+            // the outlet edge has 2 divisions and comes first, before the edges of 10 divisions
+            string sParameters = ModelElement.Edited(DIR + "EdgePmtSample.dat", "\n4 0.4 1.6667 0.01 1.0 0.1 0.05 4.0 0.6 0.0001 1.0 0.000001 10",
+                "\n4 0.4 1.6667 0.01 1.0 0.1 0.05 4.0 0.6 0.0001 1.0 0.000001 2");
             string sAllState = ModelElement.Edited(INITIAL, "Initial State Format", "Initial All State Format",
-                "1 0.0 0.02", "1 " + sNodes, "2 0.02 0.04", "2 " + sNodes, "3 0.0 0.02", "3 " + sNodes, "4 0.06 0.06", "4 " + sNodes);
-            ModelElement csElement = Network(null, null, sAllState);
+                "1 0.0 0.02", "4 0.0 0.03 0.06\n1 " + sNodes, "2 0.02 0.04", "2 " + sNodes, "3 0.0 0.02", "3 " + sNodes, "\n4 0.06 0.06", "");
+            ModelElement csElement = Network(null, sParameters, sAllState);
             csElement.Input("RainDataPoint", 0, 0.0);
             csElement.SendAll().Prepare();
-            Assert.All(Edges(csElement), e => Assert.Equal(dNodes, e.mQn));
+            Assert.All(Edges(csElement).Take(3), e => Assert.Equal(dNodes, e.mQn));
+            Assert.Equal(new[] { 0.0, 0.03, 0.06 }, Edges(csElement)[3].mQn);
         }
 
         [Fact]

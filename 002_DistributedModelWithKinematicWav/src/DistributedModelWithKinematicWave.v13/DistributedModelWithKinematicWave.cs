@@ -303,7 +303,7 @@ namespace PridaVia
                     old = mDa + System.Math.Pow((mQn[i] / (double)(mWidth) - (mVa * (mDa - mDm) + mVa / mBeta * mDm)) / mAlpha, 1 / mM);
                     q = System.Math.Pow(old - mDa, mM - 1);
                     aold = mAlpha * q * (old - mDa) + (mVa) * (old - mDm) + mVa / mBeta * mDm;
-                    while (true)
+                    for (int k = 0; k <= 10000; k++)
                     {
                         old = old - (aold - (mQn[i] / (double)(mWidth))) / (mAlpha * mM * q + mVa);
                         q = System.Math.Pow(old - mDa, mM - 1);
@@ -324,7 +324,7 @@ namespace PridaVia
             for (int i = 1; i <= mN; i++)
             {
                 mStorage += (walpha[i - 1] + walpha[i]) * mDx * 0.5 * mWidth;
-                mHaverage += (walpha[i - 1] + walpha[i]);
+                mHaverage += (walpha[i - 1] + walpha[i]) * 0.5;
             }
             mHaverage /= mN;
         }

@@ -166,7 +166,7 @@ namespace PridaVia
 				csInfo = csProperty.CreateTranInforPattern( DistributedModelWithKinematicWaveDefine.IN_EVPDATA_2D, McTranInfoDefine.D2_CELL_SERIAL, "二次元蒸発散量" ) as McTranInfoPattern;
 
 				csDataChara = csInfo.CreateCellDataCharacteristic( 1 );
-				csDataChara.SetDataKind( 0, "単位時間蒸発散強度", HySDataKindDefine.QUANTITY_OF_WATER_FLOW, "mm/hour" );
+				csDataChara.SetDataKind( 0, "単位時間蒸発散強度", HySDataKindDefine.SCALOR_RAIN_FALL, "mm/hour" );
 				csInfo.SetCellDataCharacteristic( csDataChara );
 				csInfo.SetInterpolateType( HySDefine.InterpolateType.SearchNearestValue );
 

@@ -95,9 +95,9 @@ namespace PridaVia
                 long nt = 0;
                 string line = "";
                 int funcmode = 0;
+                HySFile sf = new HySFile(mInf.m_edgeDisFileName);
                 try
                 {
-                    HySFile sf = new HySFile(mInf.m_edgeDisFileName);
 
                     if (sf.Open(HySFile.OPEN_MODE.READ_ONLY, HySFile.READ_WRITE_MODE.FUNDAMENTAL, HySFile.DIRECTORY_MODE.FULL_PATH) < 0)
                     {
@@ -149,7 +149,7 @@ namespace PridaVia
                             {
                                 sf.ReadText(ref line);
                                 string[] argstr = line.Split(new[] { ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
-                                int ncntofedge = mInf.edgeArray[jj].N();
+                                int ncntofedge = mInf.edgeArray[mInf.GetKey(long.Parse(argstr[0]))].N();
                                 double[] initDischarge = new double[ncntofedge+1];
                                int ic = 0;
                                 if (funcmode == 0)
@@ -176,7 +176,6 @@ namespace PridaVia
                         }
 
                     }
-                    sf.Close();
                 }
 
                 catch (System.Exception ex)
@@ -185,6 +184,10 @@ namespace PridaVia
                     McLog.DebugOut(this.m_csSimTime, this.GetID(), this.GetType().ToString(), "SetProperty", "Message:" + ex.Message);
                     McLog.DebugOut(this.m_csSimTime, this.GetID(), this.GetType().ToString(), "SetProperty", "StackTrace:" + ex.StackTrace);
                     return false;
+                }
+                finally
+                {
+                    sf.Close();
                 }
 
                 long inpcnt = 0;
@@ -334,6 +337,7 @@ namespace PridaVia
             }
             long dltsec = this.GetDeltaTime().TotalSec(); //時間刻み
             mInf.mSumQout += (mInf.mQoutc + mInf.mQoutn) * dltsec * 0.5; ;
+            mInf.mSumRain += calcpitchrain * 0.001 / 3600.0 * dltsec;
             mInf.mStorage = mInf.mSumRain - mInf.mSumQout;
             mInf.mQoutc = mInf.mQoutn;
             mInf.spSarea = Sarea / mInf.mSumArea ;
@@ -392,9 +396,9 @@ namespace PridaVia
                 long nte = 0;
                 string line = "";
 
+                HySFile sf = new HySFile(mInf.m_s1file);
                 try
                 {
-                    HySFile sf = new HySFile(mInf.m_s1file);
 
                     if (sf.Open(HySFile.OPEN_MODE.READ_ONLY, HySFile.READ_WRITE_MODE.FUNDAMENTAL, HySFile.DIRECTORY_MODE.FULL_PATH) < 0)
                     {
@@ -479,7 +483,6 @@ namespace PridaVia
 
                     }
 
-                    sf.Close();
                 }
                 catch (System.Exception ex)
                 {
@@ -488,9 +491,13 @@ namespace PridaVia
                     McLog.DebugOut(this.m_csSimTime, this.GetID(), this.GetType().ToString(), "SetProperty", "StackTrace:" + ex.StackTrace);
                     return false;
                 }
+                finally
+                {
+                    sf.Close();
+                }
+                sf = new HySFile(mInf.m_s2file);
                 try
                 {
-                    HySFile sf = new HySFile(mInf.m_s2file);
                     if (sf.Open(HySFile.OPEN_MODE.READ_ONLY, HySFile.READ_WRITE_MODE.FUNDAMENTAL, HySFile.DIRECTORY_MODE.FULL_PATH) < 0)
                     {
                         throw new System.Exception("No File.");
@@ -563,7 +570,6 @@ namespace PridaVia
 
                     }
 
-                    sf.Close();
                 }
                 catch (System.Exception ex)
                 {
@@ -571,6 +577,10 @@ namespace PridaVia
                     McLog.DebugOut(this.m_csSimTime, this.GetID(), this.GetType().ToString(), "SetProperty", "Message:" + ex.Message);
                     McLog.DebugOut(this.m_csSimTime, this.GetID(), this.GetType().ToString(), "SetProperty", "StackTrace:" + ex.StackTrace);
                     return false;
+                }
+                finally
+                {
+                    sf.Close();
                 }
 
                 for (long jj = 0; jj < nte; jj++)      //上流エッジ情報読み
