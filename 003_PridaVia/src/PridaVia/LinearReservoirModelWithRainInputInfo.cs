@@ -33,6 +33,7 @@ namespace PridaVia
             LinearReservoirModelWithRainInputInfo csInfo = (LinearReservoirModelWithRainInputInfo)csOrgInfo;
             
             m_k = csInfo.m_k;
+            m_area = csInfo.m_area;
             m_dt = csInfo.m_dt;
 
             m_storage = csInfo.m_storage;
