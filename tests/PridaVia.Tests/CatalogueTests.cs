@@ -40,7 +40,7 @@ namespace PridaVia.Tests
             AssertModel(csElement, "PridaVia.DistributedModelWithKinematicWave", "Ver1.0 ",
                 "キネマティックウェーブモデルを適用した分布型斜面流出モデル", "架空機関 流出解析グループ", 600.0);
             Assert.Equal(new Dictionary<string, string> {
-                ["m_s1file"] = "./MeltazaModelSample/EdgeSample.dat", ["m_s2file"] = "./MeltazaModelSample/EdgePmtSample.dat",
+                ["m_s1file"] = "./ModelSample/EdgeSample.dat", ["m_s2file"] = "./ModelSample/EdgePmtSample.dat",
                 ["m_xorig"] = "-2970.91", ["m_yorig"] = "-3007.172", ["m_dx"] = "2500", ["m_dy"] = "2500" },
                 ModelElement.Values(csElement.Property));
             Assert.Equal(new[] {
@@ -51,7 +51,7 @@ namespace PridaVia.Tests
                 ModelElement.Describe(csElement.Property.GetReceivePatterns(), true));
             Assert.Equal(new[] { "BottomOut SINGLE_CELL_SERIAL QUANTITY_OF_WATER_FLOW[m3/sec] ANY_VALUE[m2] WATER_VOLUME[m3] ANY_VALUE[m3]" },
                 ModelElement.Describe(csElement.Property.GetSendPatterns(), false));
-            Assert.Equal(new Dictionary<string, string> { ["m_edgeDisFileName"] = "./MeltazaModelSample/EdgeIstSample.dat" },
+            Assert.Equal(new Dictionary<string, string> { ["m_edgeDisFileName"] = "./ModelSample/EdgeIstSample.dat" },
                 ModelElement.Values(csElement.InitialInfo));
         }
 

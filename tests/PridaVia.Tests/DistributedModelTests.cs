@@ -12,7 +12,7 @@ namespace PridaVia.Tests
     public class DistributedModelTests
     {
         private const string ASSEMBLY = "PridaVia.DistributedModelWithKinematicWave";
-        private const string DIR = "002_DistributedModelWithKinematicWav/MeltazaModelSample/";
+        private const string DIR = "002_DistributedModelWithKinematicWav/ModelSample/";
         private const string EDGES = DIR + "EdgeSample.dat";
         private const string INITIAL = DIR + "EdgeIstSample.dat";
 

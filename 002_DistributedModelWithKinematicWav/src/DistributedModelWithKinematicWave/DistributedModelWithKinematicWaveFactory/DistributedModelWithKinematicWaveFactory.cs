@@ -119,10 +119,10 @@ namespace PridaVia
 				csProperty.SetStepTime( 600 );
 
 				csProperty.AddInfoType( "m_s1file", "Edge connection ファイル", McDefine.ValKind.Val_STRING );
-				csProperty.SetInfo( "m_s1file", "./MeltazaModelSample/EdgeSample.dat" );
+				csProperty.SetInfo( "m_s1file", "./ModelSample/EdgeSample.dat" );
 
 				csProperty.AddInfoType( "m_s2file", "パラメータファイル", McDefine.ValKind.Val_STRING );
-				csProperty.SetInfo( "m_s2file", "./MeltazaModelSample/EdgePmtSample.dat" );
+				csProperty.SetInfo( "m_s2file", "./ModelSample/EdgePmtSample.dat" );
 
 				csProperty.AddInfoType( "m_xorig", "2次元降雨データの原点X座標 (m)", McDefine.ValKind.Val_DOUBLE);
 				csProperty.SetInfo( "m_xorig", -2970.91);
@@ -235,7 +235,7 @@ namespace PridaVia
 				csInitialInfo = new McInitialInfo( csLibraryID, csModelKind );
 
 				csInitialInfo.AddInfoType( "m_edgeDisFileName", "初期状態設定ファイル名", McDefine.ValKind.Val_STRING );
-				csInitialInfo.SetInfo( "m_edgeDisFileName", "./MeltazaModelSample/EdgeIstSample.dat" );
+				csInitialInfo.SetInfo( "m_edgeDisFileName", "./ModelSample/EdgeIstSample.dat" );
 				}
 			else
 				{
