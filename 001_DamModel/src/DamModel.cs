@@ -16,7 +16,7 @@ namespace PridaVia
         protected override bool ReceiveConnectionCheck(ref HymcoInterface.Data.McStructErrorInfo csErrorInf, long lInputDataNum, HymcoInterface.Data.McReceiveCellDataIF[] csInputCellData)
         {
             bool result = true;
-            if (lInputDataNum == (long)0)
+            if (lInputDataNum == 0)
             {
                 csErrorInf.AddCheckErrorData(this.GetID(), DamModelDefine.HYDROLOGY_KINEMATIC_EDGE_KIND, "No receive data.");
                 result = false;
@@ -49,7 +49,7 @@ namespace PridaVia
         {
             bool result = true;
 
-            if (lOutputDataNum == (long)0)
+            if (lOutputDataNum == 0)
             {
                 //No send port.
                 csErrorInf.AddCheckWarningData(this.GetID(), DamModelDefine.HYDROLOGY_KINEMATIC_EDGE_KIND, "No send port.");
@@ -105,12 +105,12 @@ namespace PridaVia
                 if (DamModelDefine.IN_PATTERN_TOP.Equals(csInputCellData[i].GetReceivePatternID()))
                 {
                     csCellD1 = csInputCellData[i].GetInterpolatedCell(0);
-                    mInf.mQinNext += csInputCellData[0].Data(csCellD1, 0);
+                    mInf.mQinNext += csInputCellData[i].Data(csCellD1, 0);
                 }
                 else if (DamModelDefine.IN_RAINDATA_POINT.Equals(csInputCellData[i].GetReceivePatternID()))
                 {
                     csCellD1 = csInputCellData[i].GetInterpolatedCell(0);
-                    mInf.mRainNext = csInputCellData[0].Data(csCellD1, 0);
+                    mInf.mRainNext = csInputCellData[i].Data(csCellD1, 0);
                 }
             }
             mInf.mQoutNext = mInf.mQinNext;
@@ -188,13 +188,13 @@ namespace PridaVia
                 {
                     csInputCellData[i].SetCurrentTime(m_csSimTime + m_csDltTime);		//引数が絶対時間なので、現在時間をシミュレーション終了時間に更新
                     csCellD1 = csInputCellData[i].GetInterpolatedCell(0);
-                    mInf.mQinNext += csInputCellData[0].Data(csCellD1, 0);
+                    mInf.mQinNext += csInputCellData[i].Data(csCellD1, 0);
                 }
                 else
                 {
                     csInputCellData[i].SetCurrentTime(m_csSimTime + m_csDltTime);		//引数が絶対時間なので、現在時間をシミュレーション終了時間に更新
                     csCellD1 = csInputCellData[i].GetInterpolatedCell(0);
-                    mInf.mRainNext = csInputCellData[0].Data(csCellD1, 0);
+                    mInf.mRainNext = csInputCellData[i].Data(csCellD1, 0);
                 }
             }
 
@@ -212,9 +212,6 @@ namespace PridaVia
 
 
 
-            /****************************************************/
-            //Calculate here.
-            /****************************************************/
             mInf.mWlevTarget = mInf.mWlevHighest;
 
             mInf.mQregularrelease = GetPastInflow(mInf.mAveragingTime) / mInf.mAveragingTime;
@@ -230,43 +227,43 @@ namespace PridaVia
             }
 
             mInf.mVolTarget = WaterLevelToVol(mInf.mWlevTarget);
-            double Qout_forcast = Release();
+            double Qout_forecast = Release();
 
             if (mInf.mCondNext != 14)
             {
                 if (mInf.mQmaxChangeRateNum > 0)
                 {
-                    if (Qout_forcast > mInf.mQoutCurrent)
+                    if (Qout_forecast > mInf.mQoutCurrent)
                     {
-                        double flowintercal = 0.0;
+                        double maxChangeRate = 0.0;
                         int m = 0;
                         for (m = 0; m < mInf.mQmaxChangeRateNum; m++)
                         {
-                            if (Qout_forcast < mInf.mQmaxChangeFlowRate[m]) break;
+                            if (Qout_forecast < mInf.mQmaxChangeFlowRate[m]) break;
                         }
                         if (m == mInf.mQmaxChangeRateNum)
                         {
-                            flowintercal = Qout_forcast * mInf.mQmaxChangeRate[m - 1] / mInf.mQmaxChangeFlowRate[m - 1];
+                            maxChangeRate = Qout_forecast * mInf.mQmaxChangeRate[m - 1] / mInf.mQmaxChangeFlowRate[m - 1];
                         }
                         else
                         {
-                            flowintercal = mInf.mQmaxChangeRate[m];
+                            maxChangeRate = mInf.mQmaxChangeRate[m];
                         }
-                        if ((Qout_forcast - mInf.mQoutCurrent) / m_csDltTime.TotalSec() * 3600.0 > flowintercal)
+                        if ((Qout_forecast - mInf.mQoutCurrent) / m_csDltTime.TotalSec() * 3600.0 > maxChangeRate)
                         {
-                            Qout_forcast = mInf.mQoutCurrent + flowintercal / 3600.0 * m_csDltTime.TotalSec();
+                            Qout_forecast = mInf.mQoutCurrent + maxChangeRate / 3600.0 * m_csDltTime.TotalSec();
                         }
                     }
 
                 }
 
-                if (Qout_forcast > mInf.mQflood)
+                if (Qout_forecast > mInf.mQflood)
                 {
-                    Qout_forcast = mInf.mQflood;
+                    Qout_forecast = mInf.mQflood;
                 }
-                if (Qout_forcast < mInf.mQMinimum)
+                if (Qout_forecast < mInf.mQMinimum)
                 {
-                    Qout_forcast = mInf.mQMinimum;
+                    Qout_forecast = mInf.mQMinimum;
                 }
             }
 
@@ -276,7 +273,7 @@ namespace PridaVia
 
 
 
-            mInf.mQoutNext = Qout_forcast;
+            mInf.mQoutNext = Qout_forecast;
 
 
             //現在値を更新
@@ -290,7 +287,7 @@ namespace PridaVia
 
 
 
-        private double GetFutureRain(double GetTime)
+        private double GetFutureRain(double futureTime)
         {
             return mInf.mRainNext * 2.0;
         }
@@ -584,7 +581,7 @@ namespace PridaVia
         private double GetPastInflow(double pastTime)
         {
             double sum = 0.0;
-            double forcasttime = 0.0;
+            double recordedTime = 0.0;
             for (int i = 1; i < mInf.numberOfPastRainSteps; i++)
             {
                 if (mInf.mPastTime[i] == 0.0)
@@ -597,11 +594,11 @@ namespace PridaVia
                     break;
                 }
                 sum += mInf.mPastInflow[i] * (mInf.mPastTime[i - 1] - mInf.mPastTime[i]);
-                forcasttime += mInf.mPastTime[i - 1] - mInf.mPastTime[i];
+                recordedTime += mInf.mPastTime[i - 1] - mInf.mPastTime[i];
             }
-            if (forcasttime == 0.0) return mInf.mQinNext * pastTime;
+            if (recordedTime == 0.0) return mInf.mQinNext * pastTime;
 
-            return sum * pastTime / forcasttime;
+            return sum * pastTime / recordedTime;
         }
 
         /// <summary>
@@ -612,7 +609,7 @@ namespace PridaVia
         private double GetPastRain(double pastTime)
         {
             double sum = 0.0;
-            double forcasttime = 0.0;
+            double recordedTime = 0.0;
             for (int i = 1; i < mInf.numberOfPastRainSteps; i++)
             {
                 if (mInf.mPastTime[i] == 0.0)
@@ -624,11 +621,11 @@ namespace PridaVia
                     break;
                 }
                 sum += mInf.mPastRain[i] * (mInf.mPastTime[i - 1] - mInf.mPastTime[i]) ;
-                forcasttime += mInf.mPastTime[i - 1] - mInf.mPastTime[i];
+                recordedTime += mInf.mPastTime[i - 1] - mInf.mPastTime[i];
             }
-            if (forcasttime == 0.0) return mInf.mRainNext * pastTime;
+            if (recordedTime == 0.0) return mInf.mRainNext * pastTime;
 
-            return sum * pastTime / forcasttime;
+            return sum * pastTime / recordedTime;
         }
 
         /// <summary>

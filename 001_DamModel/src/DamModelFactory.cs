@@ -270,22 +270,22 @@ namespace PridaVia
 		/// <returns>ライブラリに入っているモデル情報リスト</returns>
 		public override HySDataLinkedList GetCalModelInfoList()
 		{
-			McModelInfo cLaneModelInfo = null;
+			McModelInfo cModelInfo = null;
 
 			//-------------------------------------------------------------------
-			cLaneModelInfo = new McModelInfo(
+			cModelInfo = new McModelInfo(
 				GetFactoryID(),
 				McModelLibraryDefine.DIVISION_CALCULATION_MODEL,	//	モデルの区分
 				McModelLibraryDefine.MODEL_CLASSIFICATION_CAL_DAM,	//	モデルの分類
 				DamModelDefine.HYDROLOGY_DAM_KIND,			//	モデル種類
 				DamModelDefine.HYDROLOGY_DAM_NAME			//	モデル名称
 				);
-			cLaneModelInfo.SetVersionInf("Ver1.0 ");
-			cLaneModelInfo.SetSummaryInf("ダムモデル");
-			cLaneModelInfo.SetCreatorInf("Example Hydrology Lab");
-			cLaneModelInfo.SetIconName("Lane");
+			cModelInfo.SetVersionInf("Ver1.0 ");
+			cModelInfo.SetSummaryInf("ダムモデル");
+			cModelInfo.SetCreatorInf("Example Hydrology Lab");
+			cModelInfo.SetIconName("Lane");
 
-			m_csCalModelInforList.AddLast(cLaneModelInfo);
+			m_csCalModelInforList.AddLast(cModelInfo);
 
 			//-------------------------------------------------------------------
 			return m_csCalModelInforList;
