@@ -94,7 +94,7 @@ namespace PridaVia
                 Inf.GetInfo("m_edgeDisFileName", ref mInf.m_edgeDisFileName);
                 long nt = 0;
                 string line = "";
-                int funcmode = 0;
+                int stateFormat = 0;
                 HySFile sf = new HySFile(mInf.m_edgeDisFileName);
                 try
                 {
@@ -121,11 +121,11 @@ namespace PridaVia
                             sf.ReadText(ref line);
                             if (line == "KsEdgeFc Initial State Format")
                             {
-                                funcmode = 0;
+                                stateFormat = 0;
                             }
                             else if (line == "KsEdgeFc Initial All State Format")
                             {
-                                funcmode = 1;
+                                stateFormat = 1;
                             }
                             else
                             {
@@ -149,21 +149,21 @@ namespace PridaVia
                             {
                                 sf.ReadText(ref line);
                                 string[] argstr = line.Split(new[] { ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
-                                int ncntofedge = mInf.edgeArray[mInf.GetKey(long.Parse(argstr[0]))].N();
-                                double[] initDischarge = new double[ncntofedge+1];
+                                int ndiv = mInf.edgeArray[mInf.GetKey(long.Parse(argstr[0]))].N();
+                                double[] initDischarge = new double[ndiv+1];
                                int ic = 0;
-                                if (funcmode == 0)
+                                if (stateFormat == 0)
                                 {
                                     long num = long.Parse(argstr[0]);
-                                    double q = double.Parse(argstr[1]);
-                                    double depth = double.Parse(argstr[2]);
+                                    double qupper = double.Parse(argstr[1]);
+                                    double qlower = double.Parse(argstr[2]);
                                     ic = mInf.GetKey(num);
-                                    mInf.edgeArray[ic].Discharge(q, depth);
+                                    mInf.edgeArray[ic].Discharge(qupper, qlower);
                                 }
-                                else if (funcmode == 1)
+                                else if (stateFormat == 1)
                                 {
                                     long num = long.Parse(argstr[0]);
-                                    for (int ii = 0; ii <= ncntofedge; ii++)
+                                    for (int ii = 0; ii <= ndiv; ii++)
                                     {
                                         initDischarge[ii] = double.Parse(argstr[ii + 1]);
                                     }
@@ -233,7 +233,7 @@ namespace PridaVia
 
                 mInf.mQoutn = 0.0;
                 double allarea = 0.0;
-                double allstrage = 0.0;
+                double allstorage = 0.0;
                 double allevp = 0.0;
 
                 for (long i = 0; i < mInf.numberOfEdges; i++)
@@ -245,14 +245,14 @@ namespace PridaVia
                     if (mInf.edgeArray[i].Atr()==1)
                     { 
                         allarea += mInf.edgeArray[i].Sarea();
-                        allstrage += mInf.edgeArray[i].Storage();
+                        allstorage += mInf.edgeArray[i].Storage();
                         allevp += 0 * mInf.edgeArray[i].Cos() * mInf.edgeArray[i].Area() ;
 
                     }
                 }
                 mInf.mQoutc = mInf.mQoutn;
                 mInf.spSarea = allarea / mInf.mSumArea;
-                mInf.spStorage = allstrage;
+                mInf.spStorage = allstorage;
                 mInf.spEvp = allevp / mInf.mSumArea * 1000.0 * 3600.0;
             
             }
@@ -277,7 +277,6 @@ namespace PridaVia
 
             HySCellData nowCellData = null;
             double calcpitchrain = 0;
-            double mArea = 0.0;
             mInf.mQoutn = 0;  //Qoutは前の時間の値に設定した雨量を計算する
             for (long i = 0; i < mInf.numberOfEdges; i++)
             {
@@ -310,7 +309,6 @@ namespace PridaVia
 
                 }
                 calcpitchrain += rain * mInf.edgeArray[i].Area();           //総和した雨量はセルの平均雨量と一致する事が必要
-                mArea += mInf.edgeArray[i].Area();
 
                 mInf.edgeArray[i].Calculate(rain, evp);   //エッジ特性の計算
                 //下流端のエッジからネットワークへの流量を求める
@@ -321,28 +319,28 @@ namespace PridaVia
 
             }
             //システム値の更新
-            double Sarea = 0.0;
-            double Str = 0.0;
-            double spFlowstr = 0.0;
+            double allarea = 0.0;
+            double allstorage = 0.0;
+            double allevp = 0.0;
 
             for (long i = 0; i < mInf.numberOfEdges;i++)
             { 
               if (mInf.edgeArray[i].Atr()==1)
               { 
-                 Sarea += mInf.edgeArray[i].Sarea() ;
-                 Str += mInf.edgeArray[i].Storage() ;
-                 spFlowstr += mInf.edgeArray[i].ActEvp() * 0.001 / 3600.0 *
+                 allarea += mInf.edgeArray[i].Sarea() ;
+                 allstorage += mInf.edgeArray[i].Storage() ;
+                 allevp += mInf.edgeArray[i].ActEvp() * 0.001 / 3600.0 *
                                     mInf.edgeArray[i].Cos() * mInf.edgeArray[i].Area() ;  //水位相当を流量換算そしてエッジの面積を乗じることで体積が得られる
               }
             }
             long dltsec = this.GetDeltaTime().TotalSec(); //時間刻み
-            mInf.mSumQout += (mInf.mQoutc + mInf.mQoutn) * dltsec * 0.5; ;
+            mInf.mSumQout += (mInf.mQoutc + mInf.mQoutn) * dltsec * 0.5;
             mInf.mSumRain += calcpitchrain * 0.001 / 3600.0 * dltsec;
             mInf.mStorage = mInf.mSumRain - mInf.mSumQout;
             mInf.mQoutc = mInf.mQoutn;
-            mInf.spSarea = Sarea / mInf.mSumArea ;
-            mInf.spStorage = Str;
-            mInf.spEvp = spFlowstr / mInf.mSumArea * 1000.0 * 3600.0;
+            mInf.spSarea = allarea / mInf.mSumArea ;
+            mInf.spStorage = allstorage;
+            mInf.spEvp = allevp / mInf.mSumArea * 1000.0 * 3600.0;
             
 
             return 0;
@@ -392,7 +390,7 @@ namespace PridaVia
                 csProp.GetInfo("m_dy", ref mInf.m_dy);
 
                 // エッジ接続情報ファイル向け処理
-                int fmt_vrssn = 0;
+                int formatVersion = 0;
                 long nte = 0;
                 string line = "";
 
@@ -407,7 +405,6 @@ namespace PridaVia
 
                     while (true)
                     {
-                        double mArea = 0.0;
                         long c = sf.ReadText(ref line);
 
                         if (c == 0 || c == -1)
@@ -425,19 +422,19 @@ namespace PridaVia
                             sf.ReadText(ref line);
                             if (line == "edge connection V.2")
                             {
-                                fmt_vrssn = 2;
+                                formatVersion = 2;
                             }               
                             else if (line == "edge connection V.3")
                             {
-                                fmt_vrssn = 3;
+                                formatVersion = 3;
                             }
                             else if (line == "edge connection V.4")
                             {
-                                fmt_vrssn = 4;
+                                formatVersion = 4;
                             }
                             else if (line == "edge connection V.5")
                             {
-                                fmt_vrssn = 5;
+                                formatVersion = 5;
                             }
                             else
                             {
@@ -458,7 +455,7 @@ namespace PridaVia
                                 return false;
                             }
 
-                            mInf.InitalizeKey(nte);
+                            mInf.InitializeKey(nte);
                             mInf.numberOfEdges = nte;
                             mInf.edgeArray = new Edge[nte];
                         }
@@ -470,11 +467,7 @@ namespace PridaVia
                             {
                                 sf.ReadText(ref line);
                                 mInf.edgeArray[jj] = new Edge();
-                                mInf.edgeArray[jj].TopographicData(line, fmt_vrssn);
-                                if (mInf.edgeArray[jj].Atr() == 1)  //実データのみ対象にする
-                                {
-                                    mArea += mInf.edgeArray[jj].Area();
-                                }
+                                mInf.edgeArray[jj].TopographicData(line, formatVersion);
 
                                 long numofEdge = mInf.edgeArray[jj].Num();
                                 mInf.AddKey(numofEdge);
@@ -550,21 +543,21 @@ namespace PridaVia
                                 sf.ReadText(ref line);
                                 string[] argstr = line.Split(new[] { ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
                                 long nume = long.Parse(argstr[0]);
-                                double p1 = double.Parse(argstr[1]);              //A
-                                double p2 = double.Parse(argstr[2]);              //m
-                                double p3 = double.Parse(argstr[3]);              //h1
-                                double p4 = double.Parse(argstr[4]);              //weir_0.4;
-                                double p5 = double.Parse(argstr[5]);              //0.00003;
-                                double p6 = double.Parse(argstr[6]);              //0.00005;
-                                double p7 = double.Parse(argstr[7]);              //V1
-                                double p8 = double.Parse(argstr[8]);              //V2
-                                double p9 = double.Parse(argstr[9]);              //V3
-                                double p10 = double.Parse(argstr[10]);              //V4
-                                double p11 = double.Parse(argstr[11]);              //V5
-                                int time = int.Parse(argstr[12]);
+                                double man = double.Parse(argstr[1]);
+                                double m = double.Parse(argstr[2]);
+                                double ka = double.Parse(argstr[3]);
+                                double d = double.Parse(argstr[4]);
+                                double da = double.Parse(argstr[5]);
+                                double dm = double.Parse(argstr[6]);
+                                double beta = double.Parse(argstr[7]);
+                                double theta = double.Parse(argstr[8]);
+                                double cmin = double.Parse(argstr[9]);
+                                double qlevel = double.Parse(argstr[10]);
+                                double eps = double.Parse(argstr[11]);
+                                int ndiv = int.Parse(argstr[12]);
 
                                 long nume1 = mInf.GetKey(nume);                   //key(num):番号;　key(nume1):配列
-                                mInf.edgeArray[nume1].ParametersInFlowModel(p1, p2, p3, p4, p5, p6, p7, p8, p9, p10, p11, time, (int)m_csDltTime.TotalSec());             //エッジパラメータ設定
+                                mInf.edgeArray[nume1].ParametersInFlowModel(man, m, ka, d, da, dm, beta, theta, cmin, qlevel, eps, ndiv, (int)m_csDltTime.TotalSec());             //エッジパラメータ設定
                             }
                         }
 
@@ -596,7 +589,7 @@ namespace PridaVia
                 }
                 //流域の真面積と等価面積の比から各エッジに面積を配賦する(2，4はこの方法、3，5は実データ
                 mInf.mSumArea = 0;
-                if ((fmt_vrssn == 2)|| (fmt_vrssn == 4))
+                if ((formatVersion == 2)|| (formatVersion == 4))
                 {
                     for (long jj = 0; jj < nte; jj++)
                     {
@@ -606,7 +599,7 @@ namespace PridaVia
                         mInf.mSumArea += mInf.edgeArray[jj].Area();
                     }
                 }
-                else if ((fmt_vrssn == 3) || (fmt_vrssn == 5)) //面積データ入力版
+                else if ((formatVersion == 3) || (formatVersion == 5)) //面積データ入力版
                 {
                     for (long jj = 0; jj < nte; jj++)
                     {

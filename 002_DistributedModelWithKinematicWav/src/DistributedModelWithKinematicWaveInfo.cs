@@ -46,7 +46,7 @@ public class DistributedModelWithKinematicWaveInfo : CommonMP.HYMCO.Interface.Da
         }      
         return -1;
     }
-    public void InitalizeKey(Int64 MaxRange) 
+    public void InitializeKey(Int64 MaxRange) 
     {
         m_NumKeyStock = 0;
         m_KeyStock = new Int64[MaxRange];        

@@ -16,7 +16,7 @@ namespace PridaVia
         protected double mX;		// center of gravity X
         protected double mY;		// center of gravity Y
         protected double mZ;		// lowest altitude
-        protected int mAtr;		    // edgetatus, lake:non rain = 0,channel = 2, land mass = 1
+        protected int mAtr;		    // edge status, lake:non rain = 0,channel = 2, land mass = 1
         protected double mL;		// channel length
         protected double mArea; // area
         protected double mWidth;	// channel width
@@ -60,7 +60,7 @@ namespace PridaVia
         protected double mSarea;		// saturated area at the normal depth (convert from mass to plane coordinate) [m^2]
         protected double mStorage;		// amount of storage [mm]
         protected double mHaverage;		// average air-entry water deficit [mm]
-        protected double mActEvp;		//Actual evq 
+        protected double mActEvp;		//Actual evp 
                                         // Methods
         public Int64 Num() { return mNum; }
         public int Atr() { return mAtr; }
@@ -175,11 +175,11 @@ namespace PridaVia
             }
             if ((wTopoDataType == 3) || (wTopoDataType == 5))
             {
-                double walea, wdist;
+                double warea, wdist;
                 wdist = Double.Parse(wTokenstring[strct++]);
-                walea = Double.Parse(wTokenstring[strct++]);
+                warea = Double.Parse(wTokenstring[strct++]);
                 mDist = wdist;
-                mUpperArea = walea;
+                mUpperArea = warea;
             }
         }
 
@@ -213,12 +213,11 @@ namespace PridaVia
 
         public void Discharge(double disUpperEnd, double disLowerEnd)
         {
-            double wvalue;
             mQn[0] = mQc[0] = disUpperEnd;
             mQn[mN] = mQc[mN] = disLowerEnd;
             for (int i = 1; i <= (mN - 1); i++)
             {
-                mQn[i] = mQc[i] = wvalue = mQc[0] + (mQc[mN] - mQc[0]) / mN * i;
+                mQn[i] = mQc[i] = mQc[0] + (mQc[mN] - mQc[0]) / mN * i;
             }
         }
 
@@ -288,24 +287,24 @@ namespace PridaVia
                 {
                     walpha[i] = 0.0;
                 }
-                else if ((mQn[i] / (double)(mWidth)) < (mVa / mBeta * mDm))
+                else if ((mQn[i] / mWidth) < (mVa / mBeta * mDm))
                 {
-                    walpha[i] = System.Math.Pow(mQn[i] / (double)(mWidth) * mBeta / (mDm * mVa), 1 / mBeta) * mDm;
+                    walpha[i] = System.Math.Pow(mQn[i] / mWidth * mBeta / (mDm * mVa), 1 / mBeta) * mDm;
                 }
-                else if ((mQn[i] / (double)(mWidth)) < (mVa / mBeta * mDm + mVa * (mDa - mDm)))
+                else if ((mQn[i] / mWidth) < (mVa / mBeta * mDm + mVa * (mDa - mDm)))
                 {
-                    walpha[i] = mDm + ((mQn[i] / (double)(mWidth)) - (mVa / mBeta * mDm)) / mVa;
+                    walpha[i] = mDm + ((mQn[i] / mWidth) - (mVa / mBeta * mDm)) / mVa;
                 }
                 else
                 {
                     // Newton-Raphson method
                     double old, new_, q, aold;
-                    old = mDa + System.Math.Pow((mQn[i] / (double)(mWidth) - (mVa * (mDa - mDm) + mVa / mBeta * mDm)) / mAlpha, 1 / mM);
+                    old = mDa + System.Math.Pow((mQn[i] / mWidth - (mVa * (mDa - mDm) + mVa / mBeta * mDm)) / mAlpha, 1 / mM);
                     q = System.Math.Pow(old - mDa, mM - 1);
                     aold = mAlpha * q * (old - mDa) + (mVa) * (old - mDm) + mVa / mBeta * mDm;
                     for (int k = 0; k <= 10000; k++)
                     {
-                        old = old - (aold - (mQn[i] / (double)(mWidth))) / (mAlpha * mM * q + mVa);
+                        old = old - (aold - (mQn[i] / mWidth)) / (mAlpha * mM * q + mVa);
                         q = System.Math.Pow(old - mDa, mM - 1);
                         new_ = mAlpha * q * (old - mDa) + (mVa) * (old - mDm) + mVa / mBeta * mDm;
 
@@ -331,8 +330,6 @@ namespace PridaVia
 
         public double Evalpha()
         {
-            double _walpha;
-
             double walpha = 0.3 ;
             double wwaverage = mHaverage / mD;
             double wD = mDm / mD;
@@ -346,8 +343,7 @@ namespace PridaVia
                 wwdeficit = 1.0;
             }
             double w_sholhenrys = wwdeficit * walpha;
-            _walpha = 2.0 * System.Math.Pow(w_sholhenrys, 0.81) / (1.0 + System.Math.Pow(w_sholhenrys, 0.98));
-            return _walpha;
+            return 2.0 * System.Math.Pow(w_sholhenrys, 0.81) / (1.0 + System.Math.Pow(w_sholhenrys, 0.98));
         }
 
         public bool Calculate(double r, double e)
@@ -356,11 +352,11 @@ namespace PridaVia
 
             /// 上流エッジからの流出量を足し合わせる
             mQn[0] = 0.0; // discharge inputs into the node number zero
-            for (int i = 0; i < (int) numberOfUpperEdges; i++)
+            for (int i = 0; i < numberOfUpperEdges; i++)
             {
                 if (upperEdgeNumArray[i] > 0)
                 {
-                    mQn[0] += (double)(upperEdgeArray[i].DischargeLowerEnd());
+                    mQn[0] += upperEdgeArray[i].DischargeLowerEnd();
                 }
             }
             mQn[0] *= mDist;
@@ -377,7 +373,7 @@ namespace PridaVia
             else	// land mass
             {
                 double wdt, alpha;
-                wdt = (double)mDt;
+                wdt = mDt;
                 alpha = Evalpha();
                 mActEvp = alpha * e;
                 r -= mActEvp;// 2011.03.29 make based on the evaporation
@@ -437,44 +433,44 @@ namespace PridaVia
             // the edge whose atr is 2 has only one lower edge
             if (mAtr == 2)
             {
-                int wNumberOfUopperEdges = 1; // Upper edge of drainage canal is itself.
+                int wNumberOfUpperEdges = 1; // Upper edge of drainage canal is itself.
                 for (int i = 0; i < numberOfUpperEdges; i++)
                 {
                     if (upperEdgeNumArray[i] < 0)
                     {
-                        wNumberOfUopperEdges++;
+                        wNumberOfUpperEdges++;
                     }
                 }
-                mDist = (double)1.0 / (double)wNumberOfUopperEdges;
+                mDist = 1.0 / wNumberOfUpperEdges;
             }
             else // land mass
             {
                 double wLowerMax = mWidth * System.Math.Sqrt(mGrd);
                 double wLowerUpper = wLowerMax;
 
-                int wNumberOfUopperEdges = 1; // the edge itself is counted
-                bool wLandMass = false;          // set when an upper edge is a drainage canal
+                int wNumberOfUpperEdges = 1; // the edge itself is counted
+                bool wUpperCanal = false;          // set when an upper edge is a drainage canal
                 for (int i = 0; i < numberOfUpperEdges; i++)
                 {
                     if (upperEdgeNumArray[i] < 0)
                     {
-                        wNumberOfUopperEdges++;
+                        wNumberOfUpperEdges++;
                         if (upperEdgeArray[i].Atr() == 1)
                         {
                             wLowerUpper += upperEdgeArray[i].Width() * System.Math.Sqrt(upperEdgeArray[i].Gradient());
                         }
                         else if (upperEdgeArray[i].Atr() == 2)
                         {
-                            wLandMass = true;
+                            wUpperCanal = true;
                         }
                     }
                 }
-                if (wLandMass == false)	// if no upper edge is a drainage canal
+                if (wUpperCanal == false)	// if no upper edge is a drainage canal
                 {
                     mDist = wLowerMax / wLowerUpper;
                 }
                 else
-                    mDist = (double)1.0 / (double)wNumberOfUopperEdges;
+                    mDist = 1.0 / wNumberOfUpperEdges;
             }
         }
 
@@ -529,8 +525,7 @@ namespace PridaVia
                     resid = resid_new;
                     if (k > 10000) return 0.0;
                 }
-                double wctemp = aAlpha * aM * wdhdhtemp + aVa;
-                return wctemp;
+                return aAlpha * aM * wdhdhtemp + aVa;
             }
         }
         public double Sarea()

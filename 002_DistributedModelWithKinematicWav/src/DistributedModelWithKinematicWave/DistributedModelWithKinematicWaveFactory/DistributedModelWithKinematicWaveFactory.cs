@@ -20,7 +20,7 @@ namespace PridaVia
 
 		/// <summary>
 		/// <para>
-		/// This function is sreate a factory identifier.
+		/// This function creates a factory identifier.
 		/// </para>
 		/// </summary>
 		/// <returns>
@@ -257,7 +257,7 @@ namespace PridaVia
 			{
 			McModelInfo		csInfo = null;
 
-			csInfo = new McModelInfo( this.GetFactoryID() as HySID
+			csInfo = new McModelInfo( this.GetFactoryID()
 				, McModelLibraryDefine.DIVISION_CALCULATION_MODEL
 				, McModelLibraryDefine.MODEL_CLASSIFICATION_CAL_HYDROLOGY
 				, DistributedModelWithKinematicWaveDefine.HYDROLOGY_KINEMATIC_EDGE_KIND

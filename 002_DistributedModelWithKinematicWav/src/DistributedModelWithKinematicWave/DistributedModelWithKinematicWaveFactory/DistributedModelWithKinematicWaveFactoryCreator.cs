@@ -16,10 +16,7 @@ namespace CommonMP.HYMCO._SYSTEM_
 
 		public McModelFactory CreateFactory()
 		{
-			McModelFactory
-					csInstance = new DistributedModelWithKinematicWaveFactory();
-
-			return ( csInstance );
+			return ( new DistributedModelWithKinematicWaveFactory() );
 		}
 
 		#endregion
