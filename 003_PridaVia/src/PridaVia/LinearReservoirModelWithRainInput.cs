@@ -106,8 +106,8 @@ namespace PridaVia
 
             double dInflwt0 = 0.0;
             double dInflwt1 = 0.0;
-            double dMb = 0.0;
-            double dMa = 0.0;
+            double dRaint0 = 0.0;
+            double dRaint1 = 0.0;
 
             HySCellData csCell = null;
             for (long i = 0; i < lInputDataNum; i++)
@@ -126,16 +126,16 @@ namespace PridaVia
                 {
                     csInputCellData[i].SetCurrentTime(m_csSimTime);
                     csCell = csInputCellData[i].GetInterpolatedCell(0);
-                    dMb = csInputCellData[i].Data(csCell, 0);
+                    dRaint0 = csInputCellData[i].Data(csCell, 0);
 
                     csInputCellData[i].SetCurrentTime(m_csSimTime + m_csDltTime);
                     csCell = csInputCellData[i].GetInterpolatedCell(0);
-                    dMa = csInputCellData[i].Data(csCell, 0);
+                    dRaint1 = csInputCellData[i].Data(csCell, 0);
                 }
             }
 
-            dInflwt0 += mInf.m_area * dMb/1000/3600;
-            dInflwt1 = dInflwt1 + mInf.m_area * dMa/1000/3600;
+            dInflwt0 += mInf.m_area * dRaint0/1000/3600;
+            dInflwt1 = dInflwt1 + mInf.m_area * dRaint1/1000/3600;
             mInf.m_storage = (dInflwt0 + dInflwt1) / 2 + mInf.m_storage * (1 / mInf.m_dt - mInf.m_k / 2);
             mInf.m_storage = mInf.m_storage / (1 / mInf.m_dt + mInf.m_k / 2);
             mInf.m_outflow = mInf.m_storage * mInf.m_k;

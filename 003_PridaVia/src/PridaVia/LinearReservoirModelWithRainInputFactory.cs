@@ -159,7 +159,7 @@ namespace PridaVia
         public override HySDataLinkedList GetCalModelInfoList()
         {
             McModelInfo csBuff = null;
-            csBuff = new McModelInfo((HySID)(object)GetFactoryID(),
+            csBuff = new McModelInfo(GetFactoryID(),
                 McModelLibraryDefine.DIVISION_CALCULATION_MODEL,
                 McModelLibraryDefine.MODEL_CLASSIFICATION_CAL_RIVER,
                 LinearReservoirModelWithRainInputDefine.HYDROLOGY_CUSTOM_RESERVOIR_KIND,
