@@ -89,11 +89,11 @@ namespace PridaVia
 					SimpleRoutingModelWithKinematicWaveDefine.IN_PATTERN_TOP,
 					McTranInfoDefine.SINGLE_CELL_SERIAL,
 					"上流端流入") as McTranInfoPattern;
-				HySDataCharacteristicInCell csNum2CutNum1Chara = csInPatternTop.CreateCellDataCharacteristic(1);
+				HySDataCharacteristicInCell csInCharaFlow = csInPatternTop.CreateCellDataCharacteristic(1);
 				//< 要素データの設定
-				csNum2CutNum1Chara.SetDataKind(0, "流量", HySDataKindDefine.QUANTITY_OF_WATER_FLOW, "m3/sec");
+				csInCharaFlow.SetDataKind(0, "流量", HySDataKindDefine.QUANTITY_OF_WATER_FLOW, "m3/sec");
 				//<< 入出力パターンへの要素データの追加
-				csInPatternTop.SetCellDataCharacteristic(csNum2CutNum1Chara);
+				csInPatternTop.SetCellDataCharacteristic(csInCharaFlow);
 				csInPatternTop.SetInterpolateType(HySDefine.InterpolateType.BEFORE_NEIGHBORHOOD);
 				csRet.AddReceivePattern(csInPatternTop);
 
@@ -101,11 +101,11 @@ namespace PridaVia
 					SimpleRoutingModelWithKinematicWaveDefine.OUT_PATTERN_BOTTOM,
 					McTranInfoDefine.SINGLE_CELL_SERIAL,
 					"下流端出力") as McTranInfoPattern;
-				HySDataCharacteristicInCell csOutCharaDepth = csOutPatternBottom.CreateCellDataCharacteristic(1);
+				HySDataCharacteristicInCell csOutCharaFlow = csOutPatternBottom.CreateCellDataCharacteristic(1);
 				//< 要素データの設定
-				csOutCharaDepth.SetDataKind(0, "流量", HySDataKindDefine.QUANTITY_OF_WATER_FLOW, "m3/sec");
+				csOutCharaFlow.SetDataKind(0, "流量", HySDataKindDefine.QUANTITY_OF_WATER_FLOW, "m3/sec");
 				//<< 入出力パターンへの要素データの追加
-				csOutPatternBottom.SetCellDataCharacteristic(csOutCharaDepth);
+				csOutPatternBottom.SetCellDataCharacteristic(csOutCharaFlow);
 				csRet.AddSendPattern(csOutPatternBottom);
 			}
 
