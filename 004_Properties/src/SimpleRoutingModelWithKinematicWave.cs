@@ -288,7 +288,7 @@ namespace PridaVia
 
 				long    lDivMax = 0;
 				csCellMdlInfRow.GetInfo("mDiv",     ref lDivMax );    //---- 区間分割 ----
-				mInf.mDt = (long)m_csDltTime.TotalSec();
+				mInf.mDt = m_csDltTime.TotalSec();
 
 				//---- 差分重み係数 ----
 				csCellMdlInfRow.GetInfo("mTheta",   ref mInf.mTheta);
