@@ -542,7 +542,7 @@ namespace PridaVia
                             {
                                 sf.ReadText(ref line);
                                 string[] argstr = line.Split(new[] { ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
-                                long nume = long.Parse(argstr[0]);
+                                long num = long.Parse(argstr[0]);
                                 double man = double.Parse(argstr[1]);
                                 double m = double.Parse(argstr[2]);
                                 double ka = double.Parse(argstr[3]);
@@ -556,8 +556,8 @@ namespace PridaVia
                                 double eps = double.Parse(argstr[11]);
                                 int ndiv = int.Parse(argstr[12]);
 
-                                long nume1 = mInf.GetKey(nume);                   //key(num):番号;　key(nume1):配列
-                                mInf.edgeArray[nume1].ParametersInFlowModel(man, m, ka, d, da, dm, beta, theta, cmin, qlevel, eps, ndiv, (int)m_csDltTime.TotalSec());             //エッジパラメータ設定
+                                long index = mInf.GetKey(num);                   //key(num):番号;　key(index):配列
+                                mInf.edgeArray[index].ParametersInFlowModel(man, m, ka, d, da, dm, beta, theta, cmin, qlevel, eps, ndiv, (int)m_csDltTime.TotalSec());             //エッジパラメータ設定
                             }
                         }
 
@@ -583,8 +583,8 @@ namespace PridaVia
                     {
                         long numb = Math.Abs(mInf.edgeArray[jj].UpperEdgeNumArray(i));
 
-                        long num = mInf.GetKey(numb);  //数字から配列に変換
-                        mInf.edgeArray[jj].RegisterUpperEdge(mInf.edgeArray[num]);
+                        long index = mInf.GetKey(numb);  //数字から配列に変換
+                        mInf.edgeArray[jj].RegisterUpperEdge(mInf.edgeArray[index]);
                     }
                 }
                 //流域の真面積と等価面積の比から各エッジに面積を配賦する(2，4はこの方法、3，5は実データ
