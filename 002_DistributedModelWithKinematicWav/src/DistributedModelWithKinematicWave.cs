@@ -149,25 +149,21 @@ namespace PridaVia
                             {
                                 sf.ReadText(ref line);
                                 string[] argstr = line.Split(new[] { ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
-                                int ndiv = mInf.edgeArray[mInf.GetKey(long.Parse(argstr[0]))].N();
+                                int ic = mInf.GetKey(long.Parse(argstr[0]));
+                                int ndiv = mInf.edgeArray[ic].N();
                                 double[] initDischarge = new double[ndiv+1];
-                               int ic = 0;
                                 if (stateFormat == 0)
                                 {
-                                    long num = long.Parse(argstr[0]);
                                     double qupper = double.Parse(argstr[1]);
                                     double qlower = double.Parse(argstr[2]);
-                                    ic = mInf.GetKey(num);
                                     mInf.edgeArray[ic].Discharge(qupper, qlower);
                                 }
                                 else if (stateFormat == 1)
                                 {
-                                    long num = long.Parse(argstr[0]);
                                     for (int ii = 0; ii <= ndiv; ii++)
                                     {
                                         initDischarge[ii] = double.Parse(argstr[ii + 1]);
                                     }
-                                    ic = mInf.GetKey(num);
                                     mInf.edgeArray[ic].DischargeAllNodeInit(initDischarge);
                                 }
                                 mInf.edgeArray[ic].CalcSatArea();
